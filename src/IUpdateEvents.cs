@@ -1,0 +1,14 @@
+namespace AutomaticPartsID
+{
+	public delegate void EngineUpdateCreateMarkupProgressEventHandler(int minPos, int maxPos, int currPos, string labelText);
+
+	public interface IUpdateEvents
+	{
+		/// <summary>
+		/// Reports markup creation progress, with currPos expected to lie between minPos and
+		/// maxPos.
+		/// </summary>
+		void UpdateCreateMarkupProgress(int minPos, int maxPos, int currPos, string labelText);
+
+	}
+}

@@ -1,7 +1,5 @@
 namespace AutomaticPartsID
 {
-	public delegate void EngineUpdateCreateMarkupProgressEventHandler(int minPos, int maxPos, int currPos, string labelText);
-
 	public interface IUpdateEvents
 	{
 		/// <summary>

@@ -3,13 +3,6 @@ using System.Runtime.CompilerServices;
 
 namespace AutomaticPartsID
 {
-    public enum pluginEventType
-    {
-        pluginLogEvent, pluginMsgBoxEvent, pluginStatusBarEvent
-    }
-
-    public delegate void EngineLogEventHandler(pluginEventType eventType, String eventBody, String extInfo);
-
     public static class LogEvents
     {
         /// <summary>

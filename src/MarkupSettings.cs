@@ -518,7 +518,7 @@ namespace AutomaticPartsID
 				sLabel = (string)(hkk.GetValue("Markup Label Color"));
 				string[] arrLabel = sLabel.Split(' ');
 				if (arrLabel.Length != 3)
-					return Color.FromArgb(0, 0, 0);
+					return Color.FromArgb(255, 255, 255);
 
 				return Color.FromArgb(Int32.Parse(arrLabel[0]),
 					Int32.Parse(arrLabel[1]),

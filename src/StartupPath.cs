@@ -7,6 +7,28 @@ namespace AutomaticPartsID
 {
     public static class StartupPath
     {
+        private const string clsidKeyName = "CLSID\\{5989CB2E-2FAC-4E8B-A7F4-7DCA47FC6AE5}\\InprocServer32";
+
+        /// <summary>
+        /// COM registration writes the add-in's CodeBase under its CLSID. Where nothing registered
+        /// it (Mono has no regasm), the running add-in's file is recorded there, so ModuleFilePath
+        /// names it; an existing CodeBase is left as it is.
+        /// </summary>
+        public static void InitStartupPath(object addInInst)
+        {
+            try
+            {
+                Microsoft.Win32.RegistryKey clsidKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(clsidKeyName);
+                // ModuleFilePath strips "file:///" whole, so the file's own path follows it.
+                if (clsidKey.GetValue("CodeBase") == null)
+                    clsidKey.SetValue("CodeBase", "file:///" + typeof(StartupPath).Assembly.Location);
+                clsidKey.Close();
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
         /// <summary>
         /// Folder of the executable that started the process, used as the fallback when the
         /// registration gives no folder.
@@ -34,7 +56,7 @@ namespace AutomaticPartsID
                 try
                 {
                     Microsoft.Win32.RegistryKey classesKey = Microsoft.Win32.Registry.ClassesRoot;
-                    Microsoft.Win32.RegistryKey clsidKey = classesKey.OpenSubKey("CLSID\\{5989CB2E-2FAC-4E8B-A7F4-7DCA47FC6AE5}\\InprocServer32");
+                    Microsoft.Win32.RegistryKey clsidKey = classesKey.OpenSubKey(clsidKeyName);
                     string codebase = (string)clsidKey.GetValue("CodeBase");
                     clsidKey.Close();
                     classesKey.Close();

@@ -1,0 +1,25 @@
+// Stand-in for Microsoft's Extensibility assembly, which no registry here serves: the add-in
+// interface that the host calls, and the two enums it names.
+using System;
+
+namespace Extensibility
+{
+    public enum ext_ConnectMode
+    {
+        ext_cm_Startup = 1
+    }
+
+    public enum ext_DisconnectMode
+    {
+        ext_dm_HostShutdown = 0
+    }
+
+    public interface IDTExtensibility2
+    {
+        void OnConnection(object application, ext_ConnectMode connectMode, object addInInst, ref Array custom);
+        void OnDisconnection(ext_DisconnectMode disconnectMode, ref Array custom);
+        void OnAddInsUpdate(ref Array custom);
+        void OnStartupComplete(ref Array custom);
+        void OnBeginShutdown(ref Array custom);
+    }
+}

@@ -76,10 +76,15 @@ namespace AutomaticPartsID
 			xView = xview;
 			Point				pt = new Point(0, 0);
 
+			//
+			// Required for Windows Form Designer support
+			//
+			InitializeComponent();
+
 			// last position
 			if (SettingsProfileProcessor.LoadLocationPoint(ref pt))
 			{
-				// InitializeComponent later sets StartPosition to Manual, which keeps this
+				// InitializeComponent has set StartPosition to Manual, which keeps this
 				// Location.
 				Location = new Point(pt.X, pt.Y);
 			} 
@@ -88,11 +93,6 @@ namespace AutomaticPartsID
 				// make center of owner
 				StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			}
-
-			//
-			// Required for Windows Form Designer support
-			//
-			InitializeComponent();
 
 			// disable border for toolbar
 			contextToolbar.BorderStyle = System.Windows.Forms.BorderStyle.None;

@@ -19,9 +19,11 @@ namespace AutomaticPartsID
             try
             {
                 Microsoft.Win32.RegistryKey clsidKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(clsidKeyName);
-                // ModuleFilePath strips "file:///" whole, so the file's own path follows it.
+                // CodeBase names the loaded file where it lies, also when the host runs a shadow
+                // copy of it. ModuleFilePath strips "file:///" whole, so the file's own path
+                // follows it, on Linux too.
                 if (clsidKey.GetValue("CodeBase") == null)
-                    clsidKey.SetValue("CodeBase", "file:///" + typeof(StartupPath).Assembly.Location);
+                    clsidKey.SetValue("CodeBase", "file:///" + new System.Uri(typeof(StartupPath).Assembly.CodeBase).LocalPath);
                 clsidKey.Close();
             }
             catch (System.Exception)

@@ -1,9 +1,17 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 
 namespace AutomaticPartsID.Tests
 {
+    /// <summary>
+    /// The dialog on the sample model: the root holds Gearbox and Handle; Gearbox holds Housing
+    /// (Base plate, and Cover, which is hidden) and Shaft assembly (Shaft, Gear and the link
+    /// proxy Bearing (library)).
+    /// </summary>
     public class DialogTests
     {
         const string SampleModel = "sample.xv3d";
@@ -18,12 +26,166 @@ namespace AutomaticPartsID.Tests
             }).ToArray();
         }
 
+        static void Describe(TreeNodeCollection nodes, List<string> rows)
+        {
+            foreach (ThreeStateTreeNode node in nodes)
+            {
+                rows.Add(node.Text + " " + node.ImageIndex + " " + node.CheckState + (node.Nodes.Count == 0 || node.IsExpanded ? "" : " collapsed"));
+                Describe(node.Nodes, rows);
+            }
+        }
+
+        static bool SelectInTree(Form form, params int[][] paths)
+        {
+            TestHost.Check(form, "rbtnSingle");
+            ThreeStateTreeView tree = TestHost.Find<ThreeStateTreeView>(form, "assemblyTreeView");
+            ArrayList selection = new ArrayList();
+            foreach (int[] path in paths)
+                selection.Add(path.Aggregate(tree.Nodes[0], (node, index) => node.Nodes[index]));
+            tree.SelectedNodes = selection;
+            return tree.Visible;
+        }
+
+        [Fact]
+        public void MenuItemOpensTheDialogWithTheAssemblyTree()
+        {
+            TreeView tree = null;
+            string caption = null;
+            new TestHost(SampleModel).RunMenuItem(form =>
+            {
+                caption = form.Text;
+                tree = TestHost.Find<TreeView>(form, "assemblyTreeView");
+                return TestHost.Close(form);
+            });
+
+            Assert.Equal("Automatic Part ID Markup", caption);
+            List<string> rows = new List<string>();
+            Describe(tree.Nodes, rows);
+            Assert.Equal(new[] {
+                "sample.xv3d -1 Indeterminate",
+                "Gearbox 0 Indeterminate",
+                "Housing 0 Indeterminate",
+                "Base plate 1 Checked",
+                "Cover 1 Unchecked",
+                "Shaft assembly 0 Checked",
+                "Shaft 1 Checked",
+                "Gear 1 Checked",
+                "Bearing (library) 3 Checked",
+                "Handle 1 Checked" }, rows);
+        }
+
+        [Fact]
+        public void WithoutAModelAnErrorBoxShowsInsteadOfTheDialog()
+        {
+            string noDocument = null, otherDocument = null;
+            new TestHost(null).RunMenuItem(box =>
+            {
+                noDocument = TestHost.BoxText(box);
+                return TestHost.Close(box);
+            });
+            // Before OnStartupComplete the button does not follow the documents, so it stays enabled.
+            new TestHost("drawing.pdf", false).RunMenuItem(box =>
+            {
+                otherDocument = TestHost.BoxText(box);
+                return TestHost.Close(box);
+            });
+
+            Assert.Contains("Workspace is empty", noDocument);
+            Assert.Contains("incorrect format document", otherDocument);
+        }
+
         [Fact]
         public void AllPartsLabelsEveryFullyVisiblePartByName()
         {
             TestHost host = new TestHost(SampleModel);
             host.RunMenuItem(form => TestHost.Click(form, "btnAccept"), TestHost.RunEnded, TestHost.Close);
             Assert.Equal(new[] { "Base plate", "Shaft", "Gear", "Handle" }, MarkupTexts(host));
+        }
+
+        [Fact]
+        public void AllSubassembliesLabelsEveryFullyVisibleGroup()
+        {
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(form => TestHost.Check(form, "rbtnAllSub") && TestHost.Click(form, "btnAccept"), TestHost.RunEnded, TestHost.Close);
+            Assert.Equal(new[] { "Shaft assembly" }, MarkupTexts(host));
+        }
+
+        [Fact]
+        public void NumberMovesAllSubassembliesToAllPartsUntilNameIsChosen()
+        {
+            bool[] states = null;
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(
+                form =>
+                {
+                    RadioButton allParts = TestHost.Find<RadioButton>(form, "rbtnAllPart");
+                    RadioButton allSubassemblies = TestHost.Find<RadioButton>(form, "rbtnAllSub");
+                    TestHost.Check(form, "rbtnAllSub");
+                    TestHost.Check(form, "rbtnNumber");
+                    bool withNumber = allSubassemblies.Enabled;
+                    TestHost.Check(form, "rbtnName");
+                    states = new[] { allParts.Checked, withNumber, allSubassemblies.Enabled };
+                    TestHost.Check(form, "rbtnNumber");
+                    return TestHost.Click(form, "btnAccept");
+                },
+                TestHost.RunEnded,
+                TestHost.Close);
+
+            Assert.Equal(new[] { true, false, true }, states);
+            Assert.Equal(new[] { "1", "2", "3", "4" }, MarkupTexts(host));
+        }
+
+        [Fact]
+        public void SelectedPartsAndSubassembliesAreLabelled()
+        {
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(
+                form => SelectInTree(form, new[] { 0, 1 }, new[] { 1 }) && TestHost.Click(form, "btnAccept"),
+                TestHost.RunEnded,
+                TestHost.Close);
+            Assert.Equal(new[] { "Shaft assembly", "Handle" }, MarkupTexts(host));
+        }
+
+        [Fact]
+        public void HiddenOrLinkSelectionStopsTheRunWithOneBoxListingThem()
+        {
+            string message = null;
+            bool dialogAfterBox = false;
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(
+                form => SelectInTree(form, new[] { 0, 0, 1 }, new[] { 0, 1, 2 }, new[] { 1 }) && TestHost.Click(form, "btnAccept"),
+                box =>
+                {
+                    if (box is MarkupSettings)
+                        return false;
+                    message = TestHost.BoxText(box);
+                    return TestHost.Close(box);
+                },
+                form => (dialogAfterBox = form is MarkupSettings) && TestHost.Close(form));
+
+            Assert.Contains("Cover", message);
+            Assert.Contains("Bearing (library)", message);
+            Assert.DoesNotContain("Handle", message);
+            Assert.True(dialogAfterBox);
+            Assert.Empty(host.Markups);
+        }
+
+        [Fact]
+        public void StopInsertsNothingAndTheDialogStaysOpenDuringARun()
+        {
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(
+                form => TestHost.Click(form, "btnAccept"),
+                form =>
+                {
+                    if (!TestHost.Find<Button>(form, "btnBreakProcess").Enabled)
+                        return false;
+                    form.Close();
+                    return TestHost.Click(form, "btnBreakProcess");
+                },
+                TestHost.RunEnded,
+                TestHost.Close);
+            Assert.Empty(host.Markups);
         }
     }
 }

@@ -50,12 +50,13 @@ namespace AutomaticPartsID.Tests
 
         /// <summary>
         /// Runs the menu item. While it waits on a modal form, a timer offers the topmost open form
-        /// to the first step left, until that step returns true; a form still open after 30 s is
-        /// closed, and the test fails.
+        /// to the first step left, until that step returns true. After a step throws, or after
+        /// 30 s, the open forms are closed and the test fails.
         /// </summary>
         public void RunMenuItem(params Func<Form, bool>[] steps)
         {
             Queue<Func<Form, bool>> pending = new Queue<Func<Form, bool>>(steps);
+            Exception failure = null;
             int ticks = 0;
             using (Timer timer = new Timer())
             {
@@ -66,14 +67,22 @@ namespace AutomaticPartsID.Tests
                     if (forms.Count == 0)
                         return;
                     Form top = forms[forms.Count - 1];
-                    if (++ticks > 600)
-                        top.Close();
-                    else if (pending.Count > 0 && pending.Peek()(top))
-                        pending.Dequeue();
+                    try
+                    {
+                        if (failure != null || ++ticks > 600)
+                            top.Close();
+                        else if (pending.Count > 0 && pending.Peek()(top))
+                            pending.Dequeue();
+                    }
+                    catch (Exception exception)
+                    {
+                        failure = exception;
+                    }
                 };
                 timer.Start();
                 MenuItem.Execute();
             }
+            Assert.Null(failure);
             Assert.Empty(pending);
         }
 

@@ -91,6 +91,10 @@ namespace AutomaticPartsID
         private TreeNode GetTreeNodeHitAtCheckBoxByMousePosition(System.Drawing.Point mousePosition)
         {
             TreeNode result = null;
+            // No mouse is on a checkbox of a tree without a window. Asking for the handle would
+            // create it before the form's, as ExpandAll does under Mono, and leave the tree outside
+            // the form.
+            if (!IsHandleCreated) return result;
             ApiStuff.TV_HITTESTINFO tvhti = new ApiStuff.TV_HITTESTINFO();
             tvhti.pt = this.PointToClient(mousePosition);
             // A native hit test is used because the managed API does not say whether the point

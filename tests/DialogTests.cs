@@ -1,6 +1,8 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -43,7 +45,16 @@ namespace AutomaticPartsID.Tests
             foreach (int[] path in paths)
                 selection.Add(path.Aggregate(tree.Nodes[0], (node, index) => node.Nodes[index]));
             tree.SelectedNodes = selection;
-            return tree.Visible;
+            return tree.Visible && WindowParent(tree) == form.Handle;
+        }
+
+        /// <summary>
+        /// The window that holds the control's window, as Mono's window driver keeps it.
+        /// </summary>
+        static IntPtr WindowParent(Control control)
+        {
+            MethodInfo getParent = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("GetParent", BindingFlags.Static | BindingFlags.NonPublic);
+            return (IntPtr)getParent.Invoke(null, new object[] { control.Handle, false });
         }
 
         [Fact]

@@ -53,16 +53,11 @@ namespace AutomaticPartsID.Tests
             new TestHost("sample.xv3d").RunMenuItem(form =>
             {
                 beforeReset();
-                Find<Button>(form, "btnReset").PerformClick();
-                sampleText = Find<Label>(form, "stSampleText");
+                TestHost.Find<Button>(form, "btnReset").PerformClick();
+                sampleText = TestHost.Find<Label>(form, "stSampleText");
                 return TestHost.Close(form);
             });
             return sampleText;
-        }
-
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return TestHost.Find<T>(form, name);
         }
 
         static void WriteOptions(string labelColor)
@@ -119,7 +114,7 @@ namespace AutomaticPartsID.Tests
             new TestHost("sample.xv3d").RunMenuItem(
                 form =>
                 {
-                    toolbar = Find<ToolBar>(form, "contextToolbar");
+                    toolbar = TestHost.Find<ToolBar>(form, "contextToolbar");
                     toolbar.Buttons[0].DropDownMenu.MenuItems[0].PerformClick();
                     form.BeginInvoke(new Action(toolbar.Buttons[0].DropDownMenu.MenuItems[2].PerformClick));
                     return true;

@@ -101,10 +101,10 @@ namespace AutomaticPartsID
         }
 
         /// <summary>
-        /// Pack = 1 removes padding between fields, so the marshalled layout follows the declared
-        /// field order exactly.
+        /// The default packing pads the fields as the native structure does, so hItem lies at its
+        /// native offset in a 64-bit process too.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential)]
         internal struct TV_HITTESTINFO
         {
             public Point pt;

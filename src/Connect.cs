@@ -65,8 +65,7 @@ namespace AutomaticPartsID
             // The ID is read back from the created control so command dispatch does not depend on
             // a fixed number.
             apidMenuItemId = apidMenuItem.ID;
-            // ExecuteNoHistory is the only command hook subscribed, and it is never removed in
-            // OnDisconnection.
+            // ExecuteNoHistory is the only command hook subscribed; OnDisconnection removes it.
             commandBars.ExecuteNoHistory += new Actify.SpinFirePro.ISFCommandBarsEvents_ExecuteNoHistoryEventHandler(SFPro_CommandBarExecute);
         }
 
@@ -83,8 +82,12 @@ namespace AutomaticPartsID
         /// <seealso class='IDTExtensibility2' />
         public void OnDisconnection(Extensibility.ext_DisconnectMode disconnectMode, ref System.Array custom)
         {
-            // Only the application reference is released; the menu item and the event subscription
-            // stay in place.
+            // The menu item and the event subscriptions go with the application reference, so a
+            // later load adds its own and no handler runs without the application.
+            ((Actify.SpinFirePro.ISFCommandBars)spinfireProApp.CommandBars).ExecuteNoHistory -= new Actify.SpinFirePro.ISFCommandBarsEvents_ExecuteNoHistoryEventHandler(SFPro_CommandBarExecute);
+            spinfireProApp.DocumentOpened -= new Action(OpenSpinFireProfessionalWorkspace);
+            spinfireProApp.DocumentClosed -= new Action(CloseSpinFireProfessionalWorkspace);
+            apidMenuItem.Delete();
             spinfireProApp = null;
         }
 
@@ -247,7 +250,10 @@ namespace AutomaticPartsID
                 GC.WaitForPendingFinalizers();
                 long memorySizeAfterGC = GC.GetTotalMemory(true);
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Automatic Part ID plugin Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
 

@@ -266,6 +266,7 @@ namespace AutomaticPartsID
 		{
 			AboutDlg about = new AboutDlg();
 			about.ShowDialog();
+			about.Dispose();
 		}
 
 		//
@@ -486,6 +487,7 @@ namespace AutomaticPartsID
 				hkk = hk.OpenSubKey(@"Software\Actify\InstallApps\SpinFire Reader\General Options");
 
 				sFontColor = (string)(hkk.GetValue("Markup Font Color"));
+				hkk.Close();
 				string[] arrFontColor = sFontColor.Split(' ');
 				if (arrFontColor.Length != 3)
 					return Color.FromArgb(0, 0, 0);
@@ -516,6 +518,7 @@ namespace AutomaticPartsID
 				hkk = hk.OpenSubKey(@"Software\Actify\InstallApps\SpinFire Reader\General Options");
 
 				sLabel = (string)(hkk.GetValue("Markup Label Color"));
+				hkk.Close();
 				string[] arrLabel = sLabel.Split(' ');
 				if (arrLabel.Length != 3)
 					return Color.FromArgb(255, 255, 255);
@@ -732,6 +735,9 @@ namespace AutomaticPartsID
 		{
 			foreach (TreeNode node in assemblyTreeView.SelectedNodes)
 			{
+				// A click on the tree's blank area selects null, which labels nothing.
+				if (node == null)
+					continue;
 				ItemInfo	itemData = (ItemInfo)node.Tag;
 
 				// A node without item data is reported on its own at once but does not block the
@@ -881,12 +887,6 @@ namespace AutomaticPartsID
 				// refresh graphics
 				xView.Refresh();
 
-				isNeedBreakCreateProcess = false;
-				MarkupCreator.isNeedBreak = false;
-				// Clearing calcInvoke allows Apply and closing again. It must come after the
-				// insertion loop.
-				calcInvoke = null;
-
 				// show list of undone markup
 				string			bodyMessage = null;
 				if (errorMarkupList.Count > 0 && LogEvents.haveSigners() == true)
@@ -900,6 +900,15 @@ namespace AutomaticPartsID
 					string			caption = String.Format("Markup Creation Error ({0})", errorMarkupList.Count);
 					LogEvents.GenerateEvent(pluginEventType.error, bodyMessage, caption);
 				}
+			} 
+			catch (Exception) {}
+			finally
+			{
+				isNeedBreakCreateProcess = false;
+				MarkupCreator.isNeedBreak = false;
+				// Clearing calcInvoke allows Apply and closing again, also after a failed
+				// insertion. It must come after the insertion loop.
+				calcInvoke = null;
 
 				// enable form again
 				groupBox1.Enabled = true;
@@ -911,8 +920,7 @@ namespace AutomaticPartsID
 				btnBreakProcess.Enabled = false;
 				label2.Text = "Ready to process";
 				progressBar1.Value = 0;
-			} 
-			catch (Exception) {}
+			}
 		}
 
 		//-----------------------------------------------------

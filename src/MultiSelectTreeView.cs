@@ -27,9 +27,9 @@ namespace AutomaticPartsID
             set
             {
                 // The old list is cleared before it is replaced, so a caller still holding the old
-                // list sees it emptied. Assigning null makes RefreshSelection return early, and
-                // later Clear calls throw.
-                _selectedNodes.Clear();
+                // list sees it emptied; the same list assigned back keeps its nodes. Assigning null
+                // makes RefreshSelection return early, and later Clear calls throw.
+                if (_selectedNodes != value) _selectedNodes.Clear();
                 _selectedNodes = value;
                 RefreshSelection(Nodes);
 
@@ -124,7 +124,7 @@ namespace AutomaticPartsID
 
         protected override void OnMouseClick(MouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Left) return;
+            if (e.Button != MouseButtons.Left) { base.OnMouseClick(e); return; }
 
             bool ctrlKeyPressed = (Control.ModifierKeys == Keys.Control);
             bool shiftKeyPressed = (Control.ModifierKeys == Keys.Shift);
@@ -156,6 +156,7 @@ namespace AutomaticPartsID
                     if (_firstNode == null) _firstNode = t.Node;
                 }
                 RefreshSelection(Nodes);
+                base.OnMouseClick(e);
                 return;
             }
 
@@ -175,11 +176,12 @@ namespace AutomaticPartsID
                 }
 
                  RefreshSelection(Nodes);
+                 base.OnMouseClick(e);
                  return;
             }
 
-            // A plain click reaches here and forwards to OnMouseDown, not OnMouseClick.
-            base.OnMouseDown(e);
+            // A plain click reaches here and raises MouseClick.
+            base.OnMouseClick(e);
         }
 
         protected void SingleClickProcess(TreeNode clickedNode)

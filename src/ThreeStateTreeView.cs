@@ -31,8 +31,8 @@ namespace AutomaticPartsID
         }
 
         /// <summary>
-        /// Applies a state programmatically and then propagates it up and down the tree. The cast
-        /// throws for a node that is not a ThreeStateTreeNode rather than yielding null.
+        /// Applies a state programmatically and then propagates it up and down the tree. A node that
+        /// is not a ThreeStateTreeNode only gets its plain Checked flag.
         /// </summary>
         internal void ManuallySetCheckState(TreeNode treeNode, CheckState state)
         {
@@ -42,7 +42,7 @@ namespace AutomaticPartsID
             }
             // The update is batched so that a cascade across many nodes repaints only once.
             this.BeginUpdate();
-            ThreeStateTreeNode threeStateTreeNode = (ThreeStateTreeNode)treeNode;
+            ThreeStateTreeNode threeStateTreeNode = treeNode as ThreeStateTreeNode;
 
             if (threeStateTreeNode == null)
             {
@@ -63,7 +63,7 @@ namespace AutomaticPartsID
         public void Toggle(TreeNode treeNode, TreeViewAction action)
         {
             this.BeginUpdate();
-            ThreeStateTreeNode threeStateTreeNode = (ThreeStateTreeNode)treeNode;
+            ThreeStateTreeNode threeStateTreeNode = treeNode as ThreeStateTreeNode;
 
             // EndUpdate must be matched here too, or the control would stay frozen after an early
             // return.
@@ -145,6 +145,10 @@ namespace AutomaticPartsID
                 if (sibling == null)
                 {
                     break;
+                }
+                if (sibling.CheckState == System.Windows.Forms.CheckState.Indeterminate)
+                {
+                    return System.Windows.Forms.CheckState.Indeterminate;
                 }
                 if (sibling.CheckState == System.Windows.Forms.CheckState.Unchecked)
                 {
@@ -306,7 +310,7 @@ namespace AutomaticPartsID
             {
                 if (visualStyleRenderer == null)
                 {
-                    System.Windows.Forms.ControlPaint.DrawMixedCheckBox(graphics, myRectangle, System.Windows.Forms.ButtonState.Checked);
+                    System.Windows.Forms.ControlPaint.DrawCheckBox(graphics, myRectangle, System.Windows.Forms.ButtonState.Checked);
                 }
                 else
                 {
@@ -322,7 +326,7 @@ namespace AutomaticPartsID
             {
                 if (visualStyleRenderer == null)
                 {
-                    System.Windows.Forms.ControlPaint.DrawMixedCheckBox(graphics, myRectangle, System.Windows.Forms.ButtonState.Pushed);
+                    System.Windows.Forms.ControlPaint.DrawMixedCheckBox(graphics, myRectangle, System.Windows.Forms.ButtonState.Checked);
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -155,6 +156,52 @@ namespace AutomaticPartsID.Tests
                 TestHost.RunEnded,
                 TestHost.Close);
             Assert.Equal(new[] { "Shaft assembly", "Handle" }, MarkupTexts(host));
+        }
+
+        [Fact]
+        public void AClickOnTheTreeRaisesMouseClickAndOneOnItsBlankAreaLabelsNothing()
+        {
+            int mouseClicks = 0;
+            ArrayList afterNodeClick = null;
+            TestHost host = new TestHost(SampleModel);
+            host.RunMenuItem(
+                form =>
+                {
+                    SelectInTree(form);
+                    ThreeStateTreeView tree = TestHost.Find<ThreeStateTreeView>(form, "assemblyTreeView");
+                    tree.MouseClick += delegate { mouseClicks++; };
+                    MethodInfo onMouseClick = typeof(MultiSelectTreeView).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Rectangle handle = tree.Nodes[0].Nodes[1].Bounds;
+                    onMouseClick.Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, handle.X + 2, handle.Y + 2, 0) });
+                    afterNodeClick = new ArrayList(tree.SelectedNodes);
+                    onMouseClick.Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, tree.ClientSize.Width - 2, tree.ClientSize.Height - 2, 0) });
+                    TestHost.Find<Button>(form, "btnAccept").PerformClick();
+                    return TestHost.Close(form);
+                });
+
+            Assert.Equal(2, mouseClicks);
+            Assert.Equal(new[] { "Handle" }, afterNodeClick.Cast<TreeNode>().Select(node => node.Text));
+            Assert.Empty(host.Markups);
+        }
+
+        [Fact]
+        public void CheckStatesFollowTheThreeStateRules()
+        {
+            ThreeStateTreeView tree = new ThreeStateTreeView();
+            ThreeStateTreeNode parent = new ThreeStateTreeNode("parent");
+            ThreeStateTreeNode[] children = { new ThreeStateTreeNode("checked"), new ThreeStateTreeNode("mixed"), new ThreeStateTreeNode("unchecked") };
+            tree.Nodes.Add(parent);
+            parent.Nodes.AddRange(children);
+            children[0].CheckState = CheckState.Checked;
+            children[1].CheckState = CheckState.Indeterminate;
+            parent.CheckState = CheckState.Indeterminate;
+
+            tree.Toggle(children[2], TreeViewAction.ByMouse);
+            // A plain node is left alone.
+            tree.Toggle(new TreeNode("plain"), TreeViewAction.ByKeyboard);
+
+            Assert.Equal(CheckState.Checked, children[2].CheckState);
+            Assert.Equal(CheckState.Indeterminate, parent.CheckState);
         }
 
         [Fact]

@@ -51,10 +51,12 @@ namespace Actify.SpinFirePro
     public class ISFCommandBarControl
     {
         private ISFCommandBars commandBars;
+        private ISFCommandBarControls controls;
 
-        internal ISFCommandBarControl(ISFCommandBars commandBars, int id, string caption)
+        internal ISFCommandBarControl(ISFCommandBars commandBars, ISFCommandBarControls controls, int id, string caption)
         {
             this.commandBars = commandBars;
+            this.controls = controls;
             ID = id;
             Caption = caption;
             enabled = true;
@@ -74,6 +76,14 @@ namespace Actify.SpinFirePro
             if (enabled)
                 commandBars.RaiseExecuteNoHistory(ID);
         }
+
+        /// <summary>
+        /// Takes the control off the menu that holds it.
+        /// </summary>
+        public void Delete()
+        {
+            controls.Remove(this);
+        }
     }
 
     public class ISFCommandBarControls : List<ISFCommandBarControl>
@@ -87,7 +97,7 @@ namespace Actify.SpinFirePro
 
         public ISFCommandBarControl Add(SF_CommandBarControlType type, object id, string caption, int before, bool temporary)
         {
-            ISFCommandBarControl control = new ISFCommandBarControl(commandBars, commandBars.NextControlId(), caption);
+            ISFCommandBarControl control = new ISFCommandBarControl(commandBars, this, commandBars.NextControlId(), caption);
             Add(control);
             return control;
         }

@@ -50,12 +50,10 @@ namespace Actify.SpinFirePro
 
     public class ISFCommandBarControl
     {
-        private ISFCommandBars commandBars;
         private ISFCommandBarControls controls;
 
-        internal ISFCommandBarControl(ISFCommandBars commandBars, ISFCommandBarControls controls, int id, string caption)
+        internal ISFCommandBarControl(ISFCommandBarControls controls, int id, string caption)
         {
-            this.commandBars = commandBars;
             this.controls = controls;
             ID = id;
             Caption = caption;
@@ -74,7 +72,7 @@ namespace Actify.SpinFirePro
         public void Execute()
         {
             if (enabled)
-                commandBars.RaiseExecuteNoHistory(ID);
+                controls.CommandBars.RaiseExecuteNoHistory(ID);
         }
 
         /// <summary>
@@ -88,16 +86,16 @@ namespace Actify.SpinFirePro
 
     public class ISFCommandBarControls : List<ISFCommandBarControl>
     {
-        private ISFCommandBars commandBars;
-
         internal ISFCommandBarControls(ISFCommandBars commandBars)
         {
-            this.commandBars = commandBars;
+            CommandBars = commandBars;
         }
+
+        internal ISFCommandBars CommandBars { get; private set; }
 
         public ISFCommandBarControl Add(SF_CommandBarControlType type, object id, string caption, int before, bool temporary)
         {
-            ISFCommandBarControl control = new ISFCommandBarControl(commandBars, this, commandBars.NextControlId(), caption);
+            ISFCommandBarControl control = new ISFCommandBarControl(this, CommandBars.NextControlId(), caption);
             Add(control);
             return control;
         }

@@ -200,7 +200,7 @@ namespace AutomaticPartsID
                 // node's own name is not shown.
                 string assemblyTreeTopNodeCaption = spfDocument.Name;
 
-                MarkupSettings markupSettingsForm = new MarkupSettings(spfDocument.GetViewerObject() as Actify.XView3D.XView);
+                MarkupSettings markupSettingsForm = new MarkupSettings(viewer);
                 // The index is shared across the whole tree by ref, so the root gets 0 and
                 // children are numbered 1, 2, 3... in depth-first, pre-order sequence.
                 UInt64 nodeMultiSelectIndex = 0;
@@ -239,16 +239,16 @@ namespace AutomaticPartsID
                 markupSettingsForm.AssemblyTreeView.ExpandAll();
                 // Camera and scene extent are captured once, before the dialog opens, so markups
                 // placed from it use this view even if the camera later moves.
-                MarkupCreator.InitInstance(spinfireProApp, spfDocument.GetViewerObject() as Actify.XView3D.XView);
+                MarkupCreator.InitInstance(spinfireProApp, viewer);
 
-                // memorySizeBeforeGC and memorySizeAfterGC are never read; the forced collection
-                // after the modal dialog releases the COM wrappers created while it was open.
-                long memorySizeBeforeGC = GC.GetTotalMemory(true);
+                // The forced collection after the modal dialog releases the COM wrappers created
+                // while it was open.
+                GC.GetTotalMemory(true);
                 markupSettingsForm.ShowDialog();
 
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                long memorySizeAfterGC = GC.GetTotalMemory(true);
+                GC.GetTotalMemory(true);
             }
             catch (Exception ex)
             {
@@ -277,21 +277,21 @@ namespace AutomaticPartsID
 
                 chd.Tag = itemData;
 
-                // Image indexes 0, 1 and 3 must match the form's image list; -1 shows no image for
+                // ListImagesId must match the order of the form's image list; -1 shows no image for
                 // other node types.
                 switch (childNode.NodeType)
                 {
                     case Actify.XView3D.SF_NodeType.sf_NodeGroup:
-                        chd.ImageIndex = 0;
-                        chd.SelectedImageIndex = 0;
+                        chd.ImageIndex = (int)ListImagesId.sfAssembly;
+                        chd.SelectedImageIndex = (int)ListImagesId.sfAssembly;
                         break;
                     case Actify.XView3D.SF_NodeType.sf_NodeShape:
-                        chd.ImageIndex = 1;
-                        chd.SelectedImageIndex = 1;
+                        chd.ImageIndex = (int)ListImagesId.sfPartinstace;
+                        chd.SelectedImageIndex = (int)ListImagesId.sfPartinstace;
                         break;
                     case Actify.XView3D.SF_NodeType.sf_NodeLinkProxy:
-                        chd.ImageIndex = 3;
-                        chd.SelectedImageIndex = 3;
+                        chd.ImageIndex = (int)ListImagesId.sfError;
+                        chd.SelectedImageIndex = (int)ListImagesId.sfError;
                         break;
                     default:
                         chd.ImageIndex = -1;

@@ -1015,7 +1015,7 @@ namespace AutomaticPartsID
 		//-----------------------------------------------------
 		// For breaking process of execution markup creation 
 		//-----------------------------------------------------
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnBreakProcess_Click(object sender, System.EventArgs e)
 		{
 			// Two flags are set: the worker loop checks the first between items, and MarkupCreator
 			// gets its own.
@@ -1316,7 +1316,7 @@ namespace AutomaticPartsID
 			this.btnBreakProcess.TabIndex = 1;
 			this.btnBreakProcess.Text = "Stop";
 			this.btnBreakProcess.UseVisualStyleBackColor = true;
-			this.btnBreakProcess.Click += new System.EventHandler(this.button1_Click);
+			this.btnBreakProcess.Click += new System.EventHandler(this.btnBreakProcess_Click);
 			// 
 			// progressBar1
 			// 

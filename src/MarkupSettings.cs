@@ -86,7 +86,7 @@ namespace AutomaticPartsID
 			{
 				// InitializeComponent has set StartPosition to Manual, which keeps this
 				// Location.
-				Location = new Point(pt.X, pt.Y);
+				Location = pt;
 			} 
 			else 
 			{
@@ -281,7 +281,7 @@ namespace AutomaticPartsID
 
 			switch (indexButton)
 			{
-				case 0:
+				case (int)ToolBarButtonId.HelpId:
 					switch (helpLastAction)
 					{
 						case (int)ToolBarMenuOperationID.HelpHelpId:
@@ -777,7 +777,7 @@ namespace AutomaticPartsID
 		private void CreateMarkups(ArrayList listMarkupNodes)
 		{
 			// An empty list returns before anything is disabled, so the form stays usable.
-			if (listMarkupNodes == null || (listMarkupNodes != null && listMarkupNodes.Count == 0))
+			if (listMarkupNodes == null || listMarkupNodes.Count == 0)
 				return;
 
 			// init and disable the form so we can't break processing
@@ -822,13 +822,13 @@ namespace AutomaticPartsID
 				// forming markups
 				try 
 				{
-					MarkupSetting	markupNearRot = (MarkupSetting)listMarkupNodes[ix];
+					MarkupSetting	markupSetting = (MarkupSetting)listMarkupNodes[ix];
 					// The index passed is 1-based and counts failed attempts too. For 3 items the
 					// label goes 0, 1, 2, 3 of 3.
-					markupNearRot.isProcessing = MarkupCreator.FormingMarkup((MarkupSetting)listMarkupNodes[ix], optimisticCount + 1);
+					markupSetting.isProcessing = MarkupCreator.FormingMarkup(markupSetting, optimisticCount + 1);
 					// The entry is written back after the flag is set, so the list carries the
 					// result whether MarkupSetting is a class or a struct.
-					listMarkupNodes[ix] = markupNearRot;
+					listMarkupNodes[ix] = markupSetting;
 				} 
 				catch (Exception) {}
 

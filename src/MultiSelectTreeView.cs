@@ -208,7 +208,7 @@ namespace AutomaticPartsID
                 {
                     // Unselected nodes get the tree's own colours, which overwrites any per-node
                     // colours set elsewhere.
-                    node.BackColor = BackColor; ;
+                    node.BackColor = BackColor;
                     node.ForeColor = ForeColor;
                 }
                 // call this recursively
@@ -216,13 +216,13 @@ namespace AutomaticPartsID
             }
         }
 
-        protected void AddRangeNodes(TreeNode _firstNode, TreeNode currNode)
+        protected void AddRangeNodes(TreeNode firstNode, TreeNode currNode)
         {
-            if (_firstNode == null || currNode == null) return;
+            if (firstNode == null || currNode == null) return;
 
             // Every node's Tag must be an ItemInfo; otherwise the cast throws. The range covers
             // indices, not screen order, so with anchor 7 and end 3 it selects 3 through 7.
-            ulong first = ((ItemInfo)_firstNode.Tag).multiSelectIndex;
+            ulong first = ((ItemInfo)firstNode.Tag).multiSelectIndex;
             ulong curr = ((ItemInfo)currNode.Tag).multiSelectIndex;
             SelectRange(this.Nodes, first < curr ? first : curr, first < curr ? curr : first);
         }

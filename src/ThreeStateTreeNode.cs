@@ -8,8 +8,8 @@ namespace AutomaticPartsID
         private CheckState _checkState;
 
         /// <summary>
-        /// Every constructor funnels through CommonConstructor so each node starts with state image
-        /// 0.
+        /// Every constructor funnels through CommonConstructor so each node starts with the
+        /// Unchecked state image.
         /// </summary>
         public ThreeStateTreeNode() : base() {CommonConstructor(); }
         public ThreeStateTreeNode(string text) : base(text) { CommonConstructor(); }
@@ -25,7 +25,7 @@ namespace AutomaticPartsID
         /// </summary>
         private void CommonConstructor()
         {
-            this.StateImageIndex = 0;
+            this.StateImageIndex = (int)CheckState.Unchecked;
         }
 
         /// <summary>

@@ -242,7 +242,7 @@ namespace AutomaticPartsID
             // A click on a checkbox toggles the node and is not passed to the base, so it does not
             // change the selection.
             TreeNode node = GetTreeNodeHitAtCheckBoxByMousePosition(MousePosition);
-            if ((node is ThreeStateTreeNode) && (node is ThreeStateTreeNode))
+            if (node is ThreeStateTreeNode)
             {
                 Toggle(node, TreeViewAction.ByMouse);
             }
@@ -256,7 +256,7 @@ namespace AutomaticPartsID
         {
             // A click on a checkbox must not also collapse or expand the node.
             TreeNode node = GetTreeNodeHitAtCheckBoxByMousePosition(MousePosition);
-            if ((node is ThreeStateTreeNode) && (node is ThreeStateTreeNode))
+            if (node is ThreeStateTreeNode)
             {
                 e.Cancel = true;
             }
@@ -266,7 +266,7 @@ namespace AutomaticPartsID
         protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
         {
             TreeNode node = GetTreeNodeHitAtCheckBoxByMousePosition(MousePosition);
-            if ((node is ThreeStateTreeNode) && (node is ThreeStateTreeNode))
+            if (node is ThreeStateTreeNode)
             {
                 e.Cancel = true;
             }

@@ -245,9 +245,7 @@ namespace AutomaticPartsID
             result.x = cameraPoint.x - vertexCoordiante.x;
             result.y = cameraPoint.y - vertexCoordiante.y;
             result.z = cameraPoint.z - vertexCoordiante.z;
-            double one = Math.Pow(result.x, 2) + Math.Pow(result.y, 2);
-            double two = Math.Pow(result.z, 2);
-            return Math.Sqrt(one + two);
+            return Math.Sqrt(Math.Pow(result.x, 2) + Math.Pow(result.y, 2) + Math.Pow(result.z, 2));
         }
 
 

@@ -29,9 +29,8 @@ namespace AutomaticPartsID
                 XmlNode displayProperties = profileContents.CreateNode(XmlNodeType.Element, "DisplayPosition", null);
                 profileContents.DocumentElement.AppendChild(displayProperties);
 
-                int locationX = appBounds.Left;
                 XmlNode leftProperty = profileContents.CreateNode(XmlNodeType.Element, "left", null);
-                leftProperty.InnerText = locationX.ToString();
+                leftProperty.InnerText = appBounds.Left.ToString();
                 displayProperties.AppendChild(leftProperty);
 
                 XmlNode topProperty = profileContents.CreateNode(XmlNodeType.Element, "top", null);

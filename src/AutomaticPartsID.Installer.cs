@@ -42,7 +42,7 @@ namespace AutomaticPartsID
                     // not stop the rest from being removed.
                     System.IO.File.Delete(path + '\\' + addedFile);
                 }
-                catch (Exception ex) { }
+                catch (Exception) { }
             }
         }
 
